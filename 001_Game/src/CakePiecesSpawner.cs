@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using QuadaTix.Framework;
+using TinyRoar.Framework;
 
 /// <summary>
 /// Builds the cake stack: keeps a small pool of inactive pieces ready ahead of time, then releases
@@ -423,7 +423,7 @@ public class CakePiecesSpawner : MonoBehaviour
             {
                 // Next(1, 101) is read as a 1 to 100 roll, so a spawn chance of 30 gives roughly a
                 // 30% chance.
-                spawnSpecialObject = QuadaTix.Framework.Singleton<RandomGenerator>.Instance.Next(1, 101) <= GetSpawnChancePowerUp(GameManager.instance.currentDifficulty) ? true : false;
+                spawnSpecialObject = TinyRoar.Framework.Singleton<RandomGenerator>.Instance.Next(1, 101) <= GetSpawnChancePowerUp(GameManager.instance.currentDifficulty) ? true : false;
             }
 
             if (spawnSpecialObject || forceSpawnSpecialObject)
@@ -448,7 +448,7 @@ public class CakePiecesSpawner : MonoBehaviour
 
                 // Invincibility only when the roll is at least the ratio and the player is not
                 // already invincible; otherwise a super jump is spawned.
-                if (QuadaTix.Framework.Singleton<RandomGenerator>.Instance.Next(0, 101) >= GetHelmetRocketRatio(GameManager.instance.currentDifficulty) &&
+                if (TinyRoar.Framework.Singleton<RandomGenerator>.Instance.Next(0, 101) >= GetHelmetRocketRatio(GameManager.instance.currentDifficulty) &&
                     _playerJump && 
                     !_playerJump.Invincible)
                 {

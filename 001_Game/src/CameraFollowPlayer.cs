@@ -34,7 +34,7 @@ public class CameraFollowPlayer : MonoBehaviour {
 
         playerObj = GameObject.FindGameObjectWithTag("Player");
 
-        if(!QuadaTix.Framework.Singleton<QuadaTix.Framework.Events>.Instance.GameplayStatus.Equals(GameplayStatus.Menu))
+        if(!TinyRoar.Framework.Singleton<TinyRoar.Framework.Events>.Instance.GameplayStatus.Equals(GameplayStatus.Menu))
         {
             playerJmp = playerObj.GetComponent<PlayerJump>();
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Spine.Unity;
-using QuadaTix.Framework;
+using TinyRoar.Framework;
 
 /// <summary>
 /// Builds one toggle for each character and outfit, with outfits in the outer loop, and keeps the
@@ -158,7 +158,7 @@ public class CharacterSelection : MonoBehaviour
             {
                 // Int Random.Range(1, 5) returns 1 to 4, so the clip name ends in Happy01 to
                 // Happy04.
-                MonoSingleton<SoundManager>.Instance.Play(GameManager.instance.GetCharacterName(selectedCharacter) + "Happy0" + UnityEngine.Random.Range(1, 5), QuadaTix.Framework.SoundManager.SoundType.Soundeffect);
+                MonoSingleton<SoundManager>.Instance.Play(GameManager.instance.GetCharacterName(selectedCharacter) + "Happy0" + UnityEngine.Random.Range(1, 5), TinyRoar.Framework.SoundManager.SoundType.Soundeffect);
             }
         }
     }

@@ -1,4 +1,4 @@
-using QuadaTix.Framework;
+using TinyRoar.Framework;
 using UnityEngine;
 using UnityEngine.UI;
 

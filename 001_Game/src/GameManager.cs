@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using QuadaTix.Framework;
+using TinyRoar.Framework;
 using Renrebex.Game;
 using UnityEngine.SceneManagement;
 using UnityEngine;

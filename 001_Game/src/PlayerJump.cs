@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Spine.Unity;
-using QuadaTix.Framework;
+using TinyRoar.Framework;
 using Random = UnityEngine.Random;
 
 /// <summary>

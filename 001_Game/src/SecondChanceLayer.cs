@@ -1,5 +1,5 @@
 using UnityEngine;
-using QuadaTix.Framework;
+using TinyRoar.Framework;
 
 /// <summary>
 /// Opens second chance popup after failing

@@ -1,0 +1,10 @@
+/// <summary>
+/// The kinds of gumball reward.
+/// </summary>
+public enum RewardType
+{
+    Character,
+    Clothes,
+    Background,
+    PowerUp
+}

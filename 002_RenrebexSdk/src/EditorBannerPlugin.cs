@@ -1,0 +1,20 @@
+namespace Renrebex.Sdk
+{
+	using UnityEngine;
+
+	/// <summary>
+	/// The editor has no native layer: each call is logged and answers a default.
+	/// </summary>
+	public class EditorBannerPlugin : BannerPlugin
+	{
+		public override void Show()
+		{
+			Debug.Log(GetType().Name + " Show");
+		}
+
+		public override void Hide()
+		{
+			Debug.Log(GetType().Name + " Hide");
+		}
+	}
+}
