@@ -10,7 +10,10 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public class UnityEvent
+    /// <summary>Listeners added at run time are not copied by Instantiate.</summary>
+    public abstract class UnityEventBase { }
+
+    public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
@@ -18,7 +21,7 @@ namespace UnityEngine.Events
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 
-    public class UnityEvent<T0>
+    public class UnityEvent<T0> : UnityEventBase
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }

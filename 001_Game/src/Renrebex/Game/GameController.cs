@@ -14,6 +14,7 @@ namespace Renrebex.Game
 
         public void OpenSettings()
         {
+            SceneManager.LoadScene("Settings");
         }
 
         public void OpenNews()
