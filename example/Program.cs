@@ -47,12 +47,25 @@ public static class Program
             case "click":
                 Click(rest);
                 break;
+            case "send":
+                Send(rest);
+                break;
             case "screen":
                 Console.Write(Screen());
                 break;
             default:
                 throw new ArgumentException("unknown command " + parts[0]);
         }
+    }
+
+    /// <summary>A native message to NativeInterface, as the device sends it, then one frame.</summary>
+    public static void Send(string rest)
+    {
+        string[] parts = rest.Split(new[] { ' ' }, 2);
+        string text = parts.Length > 1 ? parts[1].Trim().Trim('"') : "";
+        if (parts[0] == "_HideRemoveAdsIAPButton") throw new ArgumentException("only the store sends _HideRemoveAdsIAPButton");
+        AndroidDevice.UnitySendMessage("NativeInterface", parts[0], text);
+        Engine.Frame();
     }
 
     /// <summary>A tap on the active object at the path, then the rest of the frame.</summary>

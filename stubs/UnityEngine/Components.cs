@@ -311,25 +311,17 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Java object handle; calls reach the device stand-in that the host plugs in.</summary>
+    /// <summary>Java object handle; calls reach the device stand-in (AndroidDevice).</summary>
     public class AndroidJavaObject : IDisposable
     {
-        /// <summary>Answers the calls made on the current Android activity; set by the host.</summary>
-        public static Func<string, object[], object> Device;
         protected readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 
-        public void Call(string methodName, params object[] args) { Invoke(methodName, args); }
+        public void Call(string methodName, params object[] args) { AndroidDevice.Call(methodName, args); }
         public T Call<T>(string methodName, params object[] args)
         {
-            object result = Invoke(methodName, args);
+            object result = AndroidDevice.Call(methodName, args);
             return result == null ? default(T) : (T)result;
-        }
-
-        object Invoke(string methodName, object[] args)
-        {
-            if (Device == null) throw new InvalidOperationException("No Android device: " + className + "." + methodName);
-            return Device(methodName, args);
         }
 
         public void Dispose() { }
