@@ -41,6 +41,7 @@ public class Harness : IDisposable
 
     public static bool Shown(Layer layer) { return Singleton<LayerManager>.Instance.GetLayerEntry(layer).LayerConfig.gameObject.activeSelf; }
     public static void Click(string path) { Program.Click(path); }
+    public static GameObject Resolve(string path) { return Program.Resolve(path); }
     public static void Wait(float seconds) { Engine.RunSeconds(seconds); }
 
     /// <summary>Runs frames until the condition holds; false after the limit.</summary>
