@@ -1,4 +1,7 @@
+using System;
+using System.Linq;
 using Renrebex.Sdk;
+using Renrebex.Util;
 using UnityEngine;
 using Xunit;
 
@@ -6,16 +9,81 @@ using Xunit;
 
 public class SdkTests
 {
-    [Fact]
-    public void FullpageAdvertClosedGivesTheTwoFlags()
+    static (bool?, bool?) Closed(string text)
     {
         var plugin = new GameObject("NativeInterface").AddComponent<EditorVideoPlugin>();
         bool? rewarded = null, reward = null;
         plugin.OnFullpageAdvertClosed += (isRewardedVideo, shouldGiveReward) => { rewarded = isRewardedVideo; reward = shouldGiveReward; };
+        plugin._OnFullpageAdvertClosed(text);
+        return (rewarded, reward);
+    }
 
-        plugin._OnFullpageAdvertClosed("a:true;b:false");
+    [Fact]
+    public void FullpageAdvertClosedGivesTheTwoFlags()
+    {
+        Assert.Equal((true, false), Closed("a:true;b:false"));
+    }
 
-        Assert.True(rewarded);
-        Assert.False(reward);
+    [Fact]
+    public void OnlyTwoPrefixedLowercaseTrueValuesCount()
+    {
+        Assert.Equal((false, false), Closed("a:true"));
+        Assert.Equal((false, true), Closed("true;b:true"));
+        Assert.Equal((false, true), Closed("a:TRUE;x:y:true"));
+        var plugin = new GameObject("NativeInterface").AddComponent<EditorVideoPlugin>();
+        bool? ready = null;
+        plugin.OnRewardedVideoStateChanged += r => ready = r;
+        plugin._OnRewardedVideoStateChanged("True");
+        Assert.False(ready);
+    }
+
+    [Fact]
+    public void TheStoreClearsItsFlagBeforeItsEvent()
+    {
+        var store = new GameObject("NativeInterface").AddComponent<EditorStorePlugin>();
+        bool? visibleInEvent = null;
+        store.OnHideRemoveAdsInAppPurchaseButton += () => visibleInEvent = store.RemoveAdsIapButtonVisible;
+        Assert.True(store.RemoveAdsIapButtonVisible);
+        store._HideRemoveAdsIAPButton();
+        Assert.False(visibleInEvent);
+    }
+
+    [Fact]
+    public void PluginsAreChosenByPlatformAndAnUnknownOneThrows()
+    {
+        try
+        {
+            Engine.Platform = RuntimePlatform.Android;
+            NativeInterface android = NativeInterface.Create();
+            Assert.Equal("NativeInterface", android.name);
+            Assert.IsType<AndroidApplicationPlugin>(android.Application);
+            Assert.IsType<AndroidNewsPlugin>(android.News);
+            Assert.IsType<AndroidStorePlugin>(android.Store);
+            Assert.IsType<AndroidVideoPlugin>(android.Video);
+            Assert.IsType<AndroidBannerPlugin>(android.Banner);
+            Assert.IsType<AndroidSplashScreenPlugin>(NativeInterface.SplashScreen);
+            Engine.Platform = RuntimePlatform.IPhonePlayer;
+            Assert.IsType<IosVideoPlugin>(NativeInterface.Create().Video);
+            Assert.IsType<IosSplashScreenPlugin>(NativeInterface.SplashScreen);
+            Engine.Platform = RuntimePlatform.OSXEditor;
+            Assert.IsType<EditorStorePlugin>(NativeInterface.Create().Store);
+            Engine.Platform = RuntimePlatform.WindowsPlayer;
+            Assert.ThrowsAny<Exception>(() => NativeInterface.Create());
+            Assert.Throws<NotImplementedException>(() => NativeInterface.SplashScreen);
+        }
+        finally
+        {
+            Engine.Platform = RuntimePlatform.LinuxEditor;
+            Engine.Reset();
+        }
+    }
+
+    [Fact]
+    public void ADefaultBuildIsARelease()
+    {
+        Assert.False(BuildConfig.IsDevel);
+        Assert.False(BuildConfig.IsProd);
+        Assert.False(BuildConfig.IsProdOrDevel);
+        Assert.True(BuildConfig.IsRelease);
     }
 }
