@@ -50,6 +50,9 @@ public static class Program
             case "send":
                 Send(rest);
                 break;
+            case "music":
+                AndroidDevice.MusicEnabled = rest == "on";
+                break;
             case "screen":
                 Console.Write(Screen());
                 break;

@@ -297,7 +297,10 @@ namespace UnityEngine
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out Object mapped) ? mapped : o;
                 case string _: return value;
-                case Events.UnityEventBase _: return Activator.CreateInstance(value.GetType());
+                case Events.UnityEventBase e:
+                    var fresh = (Events.UnityEventBase)Activator.CreateInstance(value.GetType());
+                    foreach (var (target, method) in e.persistent) fresh.persistent.Add(((Object)CopyValue(target, map), method));
+                    return fresh;
                 case Array a:
                     Array arr = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) arr.SetValue(CopyValue(a.GetValue(i), map), i);

@@ -10,15 +10,33 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    /// <summary>Listeners added at run time are not copied by Instantiate.</summary>
-    public abstract class UnityEventBase { }
+    /// <summary>
+    /// Listeners added at run time are not copied by Instantiate; persistent ones, as the inspector
+    /// wires them, are, with a target inside the copied hierarchy pointing at its copy.
+    /// </summary>
+    public abstract class UnityEventBase
+    {
+        internal List<(Object target, string method)> persistent = new List<(Object, string)>();
+
+        public void AddPersistentListener(Object target, string methodName) { persistent.Add((target, methodName)); }
+
+        protected void InvokePersistent(params object[] args)
+        {
+            foreach (var (target, method) in persistent.ToArray())
+                if (target) target.GetType().GetMethod(method, args.Select(a => a.GetType()).ToArray()).Invoke(target, args);
+        }
+    }
 
     public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+        public void Invoke()
+        {
+            InvokePersistent();
+            foreach (UnityAction a in listeners.ToArray()) a();
+        }
     }
 
     public class UnityEvent<T0> : UnityEventBase
@@ -26,7 +44,11 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
+        public void Invoke(T0 arg0)
+        {
+            InvokePersistent(arg0);
+            foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0);
+        }
     }
 }
 
