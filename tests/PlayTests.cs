@@ -78,6 +78,7 @@ public class PlayTests
         Assert.Equal(GameplayStatus.Menu, Events.Instance.GameplayStatus);
         Wait(0.3f);
         Assert.True(music == null);
+        Assert.NotNull(MonoSingleton<SoundManager>.Instance.transform.Find("Audio: TomHit"));
         Assert.True(Shown(Layer.SecondChance));
     }
 
