@@ -11,10 +11,9 @@ namespace Spine
     {
         public string Skin { get; private set; }
         public bool flipX;
-        public int setupPoseCount;
         public Skeleton(string skin) { Skin = skin; }
         public void SetSkin(string skinName) { Skin = skinName; }
-        public void SetSlotsToSetupPose() { setupPoseCount++; }
+        public void SetSlotsToSetupPose() { }
     }
 
     public class TrackEntry

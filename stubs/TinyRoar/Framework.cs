@@ -50,8 +50,7 @@ namespace TinyRoar.Framework
 
     public class RandomGenerator : Singleton<RandomGenerator>
     {
-        System.Random random = new System.Random();
-        public void Seed(int seed) { random = new System.Random(seed); }
+        readonly System.Random random = new System.Random();
         /// <summary>max is excluded.</summary>
         public int Next(int min, int max) { return random.Next(min, max); }
         public float NextFloat(float min, float max) { return min + (float)random.NextDouble() * (max - min); }

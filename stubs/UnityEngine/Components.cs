@@ -64,8 +64,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public struct RaycastHit2D
@@ -73,8 +71,6 @@ namespace UnityEngine
         public Collider2D collider;
         public Vector2 point;
         public float distance;
-        public Transform transform { get { return collider ? collider.transform : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider; }
     }
 
     public static class LayerMask
@@ -141,8 +137,8 @@ namespace UnityEngine
                     }
                     else
                     {
-                        a.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a });
-                        if (b) b.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b });
+                        a.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = b });
+                        if (b) b.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = a });
                     }
                 }
             touching = now;
@@ -205,9 +201,7 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1f;
-        public bool isPlaying;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
     }
 
     public class ParticleSystem : Component
@@ -218,9 +212,7 @@ namespace UnityEngine
             public float startLifetimeMultiplier;
         }
         public MainModule main = new MainModule { duration = 1f, startLifetimeMultiplier = 1f };
-        public bool isPlaying;
-        public int playCount;
-        public void Play() { isPlaying = true; playCount++; }
+        public void Play() { }
     }
 
     public class RuntimeAnimatorController : Object { }
@@ -285,7 +277,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
     }
 
     public struct Keyframe

@@ -260,7 +260,6 @@ namespace UnityEngine
             roots.Remove(copy);
             copy.tag = source.tag; copy.layer = source.layer; copy.selfActive = source.selfActive;
             copy.transform.localPosition = source.transform.localPosition;
-            copy.transform.localScale = source.transform.localScale;
             map[source] = copy;
             map[source.transform] = copy.transform;
             foreach (Component c in source.components)

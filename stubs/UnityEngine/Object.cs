@@ -54,12 +54,11 @@ namespace UnityEngine
         public int layer;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             AddInternal(new Transform());
             Engine.Register(this);
-            foreach (Type t in components) AddComponent(t);
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
@@ -212,8 +211,6 @@ namespace UnityEngine
             get { return parentT == null ? local : parentT.position + local; }
             set { local = parentT == null ? value : value - parentT.position; }
         }
-        public Vector3 localScale = Vector3.one;
-        public Quaternion rotation = Quaternion.identity;
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
         public void SetParent(Transform newParent, bool worldPositionStays)
@@ -252,8 +249,5 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
-    }
+    public class ScriptableObject : Object { }
 }

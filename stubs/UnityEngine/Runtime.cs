@@ -17,14 +17,12 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
         public static float fixedDeltaTime = Engine.FrameTime;
         public static float timeScale = 1f;
 
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
-            realtimeSinceStartup += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
@@ -34,7 +32,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogError(object message) { Console.WriteLine("ERROR: " + message); }
     }
 
     public static class Application
@@ -97,8 +94,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, (long)value); }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static void DeleteAll() { values = new Dictionary<string, object>(); if (File.Exists(FilePath)) File.Delete(FilePath); }
-        public static void Save() { }
     }
 
     /// <summary>
