@@ -78,7 +78,8 @@ namespace UnityEngine
             }
             foreach (var b in behaviours) if (Runs(b) && b.started) Call(b, "Update");
             foreach (var b in Live().ToList())
-                foreach (var co in b.coroutines.ToArray()) if (Runs(b) && !co.done && Time.time >= co.resumeAt) Step(co);
+                // Coroutines go on while their object is active, even with the component disabled.
+                foreach (var co in b.coroutines.ToArray()) if (!b.destroyed && b.gameObject.activeInHierarchy && !co.done && Time.time >= co.resumeAt) Step(co);
             Tick?.Invoke(Time.unscaledDeltaTime);
             foreach (var a in FindAll<Animator>(false).ToList()) a.Advance(Time.deltaTime);
             foreach (var b in Live().ToList()) if (Runs(b) && b.started) Call(b, "LateUpdate");
