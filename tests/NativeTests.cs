@@ -45,6 +45,8 @@ public class NativeTests
         Assert.DoesNotContain("device: syncUserState()", h.Output);
         Assert.DoesNotContain("showInterstitial", h.Output);
         Assert.Contains("device: showRateThisAppIfPossible()", h.Output);
+        h.Restart();
+        Assert.Equal(10, Gm.currentGameOverCounter);
     }
 
     [Fact]

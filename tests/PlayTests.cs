@@ -133,6 +133,8 @@ public class PlayTests
         Click("Canvas/DoubleCoins/WatchVideoButton");
         Wait(1.2f);
         Assert.Equal(coins + 1, Gm.currentCoins);
+        Assert.Equal(coins + 1 + "", Gm.coinsText.text);
+        Assert.Equal(coins + 1, PlayerPrefs.GetInt(Application.productName + "_Coins"));
         Assert.True(RunUntil(() => Shown(Layer.GameOver), 3f));
     }
 
@@ -181,6 +183,8 @@ public class PlayTests
         Assert.Equal(1, Gm.doubleCoinsPowerUpCount);
         Assert.Equal("1", Gm.bonusButtons[2].transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal(1, PlayerPrefs.GetInt(Application.productName + "_PowerUpThree"));
+        Click("Canvas/Ingame/RocketButton");
+        Assert.False(Gm.bonusButtons[0].interactable);
         Wait(2.6f);
         Assert.All(Gm.bonusButtons, b => Assert.False(b.interactable));
     }
@@ -242,6 +246,22 @@ public class PlayTests
         else Assert.True(PlayerJump.superJumping);
         Wait(0.05f);
         Assert.True(powerUp == null);
+    }
+
+    [Fact]
+    public void TheNextCakeWaitsTwoSecondsAfterAPowerUp()
+    {
+        using var h = new Harness();
+        FixedSpeed();
+        Gm.gameData.difficultiesList[0].spawnTimerCake = 0.2f;
+        PlayerJump.lastCakePieceJumpedOn = GameObject.Find("Ground");
+        Spawner.forceSpawnSpecialObject = true;
+        Click("Canvas/Main/PlayButton");
+        Assert.True(RunUntil(() => Spawner.powerUpsContainer.childCount > 0, 3f));
+        Object.Destroy(Spawner.powerUpsContainer.GetChild(0).gameObject);
+        Wait(1.8f);
+        Assert.Null(MovingCake());
+        Assert.True(RunUntil(() => MovingCake() != null, 0.6f));
     }
 
     [Fact]

@@ -21,8 +21,10 @@ public class ProgressTests
     public void TheGumballTakesThePriceGivesACharacterFirstAndRaisesThePrice()
     {
         using var h = new Harness();
+        var rewards = Gm.availableRewards.Select(r => r.rewardType + " " + r.characterId).ToList();
         Click("Canvas/Main/GumballButton");
         Buy();
+        Assert.Equal(rewards, Gm.availableRewards.Select(r => r.rewardType + " " + r.characterId));
         Assert.Equal(20, Gm.currentCoins);
         Assert.Equal(1, Gm.unlockedCharacters.Count(c => c.unlocked) - 1);
         Assert.True(GameObject.Find("RewardContainer"));
@@ -78,6 +80,22 @@ public class ProgressTests
         int before = Gm.rocketPowerUpCount + Gm.helmetPowerUpCount + Gm.doubleCoinsPowerUpCount;
         Buy();
         Assert.Equal(before + 1, Gm.rocketPowerUpCount + Gm.helmetPowerUpCount + Gm.doubleCoinsPowerUpCount);
+    }
+
+    [Fact]
+    public void TheGumballDrawsAmongItsCandidatesNotJustTheFirst()
+    {
+        using var h = new Harness();
+        Gm.UnlockEverything();
+        Gm.powerUpRewardProbability = 1f;
+        Click("Canvas/Main/GumballButton");
+        for (int i = 0; i < 30; i++)
+        {
+            Gm.CurrentGumballCost = 11;
+            Buy();
+        }
+        // Each power-up is a candidate; the rocket, listed first, is not the only one drawn.
+        Assert.True(Gm.helmetPowerUpCount + Gm.doubleCoinsPowerUpCount >= 23);
     }
 
     [Fact]

@@ -62,6 +62,7 @@ public class StartupTests
         int[] progress = Progress(h.Output, "MainController Awake", "hideSplash");
         Assert.True(progress.First() >= 70);
         Assert.Equal(100, progress.Last());
+        Assert.Single(progress, p => p == 100);
         Assert.Contains("device: fetchRewardedVideo()", h.Output);
         Assert.Contains("device: retrieveIapPrices()", h.Output);
         Assert.True(MonoSingleton<SoundManager>.Instance.AllowMusic);

@@ -487,11 +487,11 @@ public class CakePiecesSpawner : MonoBehaviour
                     powerUpObjCake.spawnedNumber = spawnedCounter;
                 }
 
-                // The loop below only runs while more than 2 seconds have passed, which is never
-                // true right after this assignment, so there is no wait here.
+                // Holds the next piece for 2 seconds; a helmet change zeroes the start time and
+                // ends the hold at once.
                 startSpawnTimeAfterPowerUpSpawned = Time.time;
 
-                while(Time.time - startSpawnTimeAfterPowerUpSpawned > 2f)
+                while(Time.time - startSpawnTimeAfterPowerUpSpawned < 2f)
                 {
                     yield return null;
                 }

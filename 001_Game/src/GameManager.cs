@@ -352,9 +352,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Drives the splash progress from 70 toward 100. Clamp caps progress at LoadingTime (0.3), so
-    /// the added part is at most 30. Example: Timer 0.03 gives progress 0.1 and a bar value of 80.
-    /// From Timer 0.09 on, the value stays at 100 until the splash hides.
+    /// Drives the splash progress from 70 to 100 over LoadingTime (0.3). Example: Timer 0.03 gives
+    /// progress 0.1 and a bar value of 73.
     /// </summary>
     IEnumerator LoadingBarFill()
     {
@@ -366,7 +365,7 @@ public class GameManager : MonoBehaviour
 
             float progress = Timer / LoadingTime;
 
-            NativeInterface.SplashScreen.SetProgress(70 + (int)(Mathf.Clamp(progress, 0, LoadingTime) * 100f));
+            NativeInterface.SplashScreen.SetProgress(70 + (int)(Mathf.Clamp(progress, 0, 1) * 30f));
 
             yield return null;
         }
@@ -933,8 +932,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The ids 0/1/2 are rocket/helmet/double coins, matching the order of bonusButtons. The counts
-    /// are decremented without a floor, so callers check availability first.
+    /// The ids 0/1/2 are rocket/helmet/double coins, matching the order of bonusButtons. A button
+    /// turns off when its count reaches 0, so no count goes below 0.
     /// </summary>
     public void DecreasePowerUp(int powerUpId)
     {
@@ -953,8 +952,7 @@ public class GameManager : MonoBehaviour
                 break;
         }
 
-        // Only the labels are refreshed here. The interactable state is left as it was.
-        UpdatePowerUpButtons(true);
+        UpdatePowerUpButtons();
         SaveAvailableRewards();
     }
 
@@ -1050,13 +1048,12 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds to the backing field directly, bypassing the currentCoins setter. The coin text and the
-    /// saved value are therefore not refreshed here. Example: 40 coins with 12 earned this round
-    /// become 52.
+    /// Adds through the currentCoins setter, so the coin text and the saved value are refreshed.
+    /// Example: 40 coins with 12 earned this round become 52.
     /// </summary>
     public void DoubleLastRoundCoins()
     {
-        _currentCoins += currentCoinsPerRound;
+        currentCoins += currentCoinsPerRound;
     }
 
     public void DestroyAllMovingCakes()
@@ -1222,6 +1219,7 @@ public class GameManager : MonoBehaviour
         mainCamera.GetComponent<CameraFollowPlayer>().ResetCameraPosition();
 
         currentGameOverCounter++;
+        PlayerPrefs.SetInt(Application.productName + "_GameOverCounter", currentGameOverCounter);
 
         //pause showing the interstitial for IOS untill the double coin screen is enabled
         if (showInterstitial)

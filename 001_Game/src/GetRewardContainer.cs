@@ -83,12 +83,13 @@ public class GetRewardContainer : MonoBehaviour
         Reward newReward = GetNewReward((float)RandomGenerator.Instance.Next(0, 100) / 100, (float)RandomGenerator.Instance.Next(0, 100) / 100);
 
         // Cost still at its starting value means first purchase, which always gives a character
-        // with id 1 to 4, never 0.
+        // with id 1 to 4, never 0, as a Reward of its own so availableRewards stays as it was.
         if (GameManager.instance.CurrentGumballCost == GameManager.instance.startingGumballCost)
         {
             Tutorial.SetActive(true);
             if (Application.isEditor)
                 Print.Log("First gumball. Give character!");
+            newReward = new Reward();
             newReward.rewardType = RewardType.Character;
             newReward.characterId = (CharactersType)Random.Range(1, 5);
         }
@@ -214,9 +215,9 @@ public class GetRewardContainer : MonoBehaviour
         float randomProbability = RandomGenerator.Instance.NextFloat(0, availableRewardProbabilityThreshold);
         for (int i = 0; i < availableRewards.Count; i++)
         {
-            // Takes the first candidate whose probability exceeds the type roll; if none do, a
+            // Takes the first candidate whose probability exceeds randomProbability; if none do, a
             // uniform pick follows.
-            if (rewardTypeProbability < rewardList[rewardIndicesInRightCategory[i]].probability)
+            if (randomProbability < rewardList[rewardIndicesInRightCategory[i]].probability)
             {
                 return rewardList[rewardIndicesInRightCategory[i]];
             }
