@@ -26,17 +26,6 @@ public class ComponentTests
     }
 
     [Fact]
-    public void APopupShowsItsTextAndCloses()
-    {
-        using var h = new Harness(RuntimePlatform.Android);
-        AndroidDevice.UnitySendMessage("NativeInterface", "_OnManualNewsClosed", "");
-        AndroidDevice.UnitySendMessage("NativeInterface", "_OnRewardedVideoStateChanged", "false");
-        Assert.Equal("_OnRewardedVideoStateChanged, isReadyToShow=False", Resolve("Canvas/Popup(Clone)/Content").GetComponent<Text>().text);
-        Click("Canvas/Popup(Clone)/CloseButton");
-        Assert.Null(Resolve("Canvas/Popup(Clone)"));
-    }
-
-    [Fact]
     public void TheTutorialHandShowsOnTheFirstGumballAndHidesOnCollect()
     {
         using var h = new Harness();

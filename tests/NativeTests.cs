@@ -181,6 +181,8 @@ public class NativeTests
         Send("_OnRewardedVideoStateChanged", "true");
         var popups = Engine.FindAll<PopupController>().Select(p => p.GetComponentInChildren<Text>().text).ToList();
         Assert.Equal(new[] { "OnConfigurationStateChanged", "_OnRewardedVideoStateChanged, isReadyToShow=True" }, popups);
+        Click("Canvas/Popup(Clone)[1]/CloseButton");
+        Assert.Single(Engine.FindAll<PopupController>());
     }
 
     [Fact]
@@ -216,5 +218,14 @@ public class NativeTests
             Click("Canvas/Main/" + button);
         Assert.Equal(new[] { "showLeaderboard(\"YOUR_ANDROID_LEADERBOARD_ID\")", "openFacebookPage()", "showBanner()", "hideBanner()", "showSettings()", "restoreInAppPurchases()", "buyRemoveAdsInAppPurchase()" },
             h.Output.Split('\n').Where(l => l.StartsWith("device: ")).Select(l => l.Substring(8).Trim()).Where(l => !l.StartsWith("get")));
+
+        Click("Canvas/Main/SettingsButton");
+        Wait(0.1f);
+        Assert.Equal(SystemInfo.deviceUniqueIdentifier, Resolve("Canvas/UdidText").GetComponent<Text>().text);
+        h.ClearOutput();
+        Click("Canvas/InterstitialButton");
+        Click("Canvas/FetchVideoButton");
+        Assert.Contains("device: showInterstitial()", h.Output);
+        Assert.Contains("device: fetchRewardedVideo()", h.Output);
     }
 }

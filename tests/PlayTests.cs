@@ -230,16 +230,18 @@ public class PlayTests
         Assert.True(Player.transform.Find("Helmet").gameObject.activeSelf);
     }
 
-    [Fact]
-    public void APowerUpInFlightIsAppliedOnTouch()
+    [Theory]
+    [InlineData(0f, PowerUps.Invincibility)]
+    [InlineData(101f, PowerUps.SuperJump)]
+    public void APowerUpInFlightIsAppliedOnTouch(float helmetVsRocketRatio, PowerUps kind)
     {
         using var h = new Harness();
         JumpOnto(NewGameUntilCake(), 2.3f);
+        Gm.gameData.difficultiesList.ForEach(d => d.HelmetVsRocketRatio = helmetVsRocketRatio);
         Spawner.forceSpawnSpecialObject = true;
         Assert.True(RunUntil(() => Spawner.powerUpsContainer.childCount > 0, 4f));
         CakePiece powerUp = Spawner.powerUpsContainer.GetChild(0).GetComponent<CakePiece>();
-        Assert.NotEqual(PowerUps.None, powerUp.powerUp);
-        PowerUps kind = powerUp.powerUp;
+        Assert.Equal(kind, powerUp.powerUp);
         powerUp.transform.position = Player.transform.position + new Vector3(0.2f, 0.5f, 0);
         Wait(0.05f);
         if (kind == PowerUps.Invincibility) Assert.True(Player.Invincible);

@@ -227,7 +227,7 @@ public class ProgressTests
         h.ClearOutput();
         foreach (string button in new[] { "RateAppButton", "NativeSettingsButton", "BuyRemoveAdsButton", "RestorePurchasesButton", "ShowBannerButton", "HideBannerButton", "InterstitialButton", "FetchVideoButton", "ShowVideoButton", "LeaderboardButton" })
             Click("Canvas/" + button);
-        foreach (string call in new[] { "ShowRateThisAppIfPossible", "EditorApplicationPlugin ShowSettings", "BuyRemoveAdsInAppPurchase", "RestoreInAppPurchases", "EditorBannerPlugin Show", "EditorBannerPlugin Hide", "ShowInterstitial", "FetchRewardedVideo", "Rewarded video is not loaded. Skipping...", "ShowLeaderboard YOUR_LEADERBOARD_ID" })
+        foreach (string call in new[] { "EditorApplicationPlugin ShowRateThisAppIfPossible", "EditorApplicationPlugin ShowSettings", "EditorStorePlugin BuyRemoveAdsInAppPurchase", "EditorStorePlugin RestoreInAppPurchases", "EditorBannerPlugin Show", "EditorBannerPlugin Hide", "Rewarded video is not loaded. Skipping...", "EditorApplicationPlugin ShowLeaderboard YOUR_LEADERBOARD_ID" })
             Assert.Contains(call, h.Output);
         Click("Canvas/CloseButton");
         Wait(0.1f);

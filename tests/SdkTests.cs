@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Renrebex.Sdk;
 using Renrebex.Util;
@@ -35,6 +36,22 @@ public class SdkTests
         plugin.OnRewardedVideoStateChanged += r => ready = r;
         plugin._OnRewardedVideoStateChanged("True");
         Assert.False(ready);
+    }
+
+    [Fact]
+    public void ApplicationAndNewsPluginsTurnNativeStringsIntoTheirEvents()
+    {
+        var events = new List<string>();
+        var application = new GameObject("NativeInterface").AddComponent<EditorApplicationPlugin>();
+        application.OnConfigurationStateChanged += available => events.Add("configuration " + available);
+        application._OnConfigurationStateChanged("true");
+        application._OnConfigurationStateChanged("True");
+        var news = new GameObject("NativeInterface").AddComponent<EditorNewsPlugin>();
+        news.OnManualNewsClosed += () => events.Add("manual closed");
+        news.OnAutomaticNewsClosed += () => events.Add("automatic closed");
+        news._OnManualNewsClosed();
+        news._OnAutomaticNewsClosed();
+        Assert.Equal(new[] { "configuration True", "configuration False", "manual closed", "automatic closed" }, events);
     }
 
     [Fact]

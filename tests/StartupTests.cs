@@ -24,6 +24,7 @@ public class StartupTests
         Assert.True(GameManager.instance == null);
         Engine.RunSeconds(0.05f);
         Assert.True(GameManager.instance != null);
+        Assert.Contains("device: setSplashTipText(\"\")", h.Output);
         int[] progress = Progress(h.Output, "StartupController OnLoadingStarted", "MainController Awake");
         Assert.Equal(100, progress.Last());
         Assert.True(progress.First() > 0 && progress.First() < 5);
