@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using TinyRoar.Framework;
 using UnityEngine;
 
@@ -10,7 +11,7 @@ using UnityEngine;
 /// </summary>
 public class Harness : IDisposable
 {
-    public readonly string Prefs = Path.Combine(Path.GetTempPath(), "cakejump-" + Guid.NewGuid());
+    public readonly string Prefs = Path.Combine(Path.GetTempPath(), "game-prefs-" + Guid.NewGuid());
     readonly StringWriter output = new StringWriter();
     readonly TextWriter console = Console.Out;
 
@@ -19,6 +20,8 @@ public class Harness : IDisposable
         Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", Prefs);
         Console.SetOut(output);
         Engine.Platform = platform;
+        // A new process: the splash plugin, made once per run, is made again for this platform.
+        typeof(Renrebex.Sdk.NativeInterface).GetField("splashScreen", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Scenes.Register();
         if (start) Restart();
     }

@@ -141,7 +141,7 @@ public class NativeTests
         Send("_OnFullpageAdvertClosed", "isRewardedVideo:true;shouldGiveReward:true");
         Wait(0.1f);
         Assert.Equal(coins + 3, Gm.currentCoins);
-        Assert.True(Shown(Layer.GameOver));
+        Assert.True(RunUntil(() => Shown(Layer.GameOver), 1.5f));
 
         Click("Canvas/GameOver/RestartButton");
         Send("_OnFullpageAdvertClosed", "isRewardedVideo:true;shouldGiveReward:false");

@@ -101,6 +101,10 @@ public class PlayTests
         Assert.Equal(1, Spawner.fixedCakesContainer.childCount);
         Assert.All(Gm.bonusButtons, b => Assert.False(b.gameObject.activeSelf));
         Assert.True(Player.transform.position.y > first.transform.position.y);
+
+        // The video used the second chance up: the next hit ends the game.
+        Assert.True(RunUntil(() => Shown(Layer.SecondChance) || Shown(Layer.GameOver), 15f));
+        Assert.False(Shown(Layer.SecondChance));
     }
 
     [Fact]

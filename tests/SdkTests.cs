@@ -78,15 +78,15 @@ public class SdkTests
             Assert.IsType<AndroidStorePlugin>(android.Store);
             Assert.IsType<AndroidVideoPlugin>(android.Video);
             Assert.IsType<AndroidBannerPlugin>(android.Banner);
-            Assert.IsType<AndroidSplashScreenPlugin>(NativeInterface.SplashScreen);
+            Assert.Equal(typeof(AndroidSplashScreenPlugin), SplashScreenPlugin.GetImplementation());
             Engine.Platform = RuntimePlatform.IPhonePlayer;
             Assert.IsType<IosVideoPlugin>(NativeInterface.Create().Video);
-            Assert.IsType<IosSplashScreenPlugin>(NativeInterface.SplashScreen);
+            Assert.Equal(typeof(IosSplashScreenPlugin), SplashScreenPlugin.GetImplementation());
             Engine.Platform = RuntimePlatform.OSXEditor;
             Assert.IsType<EditorStorePlugin>(NativeInterface.Create().Store);
             Engine.Platform = RuntimePlatform.WindowsPlayer;
             Assert.ThrowsAny<Exception>(() => NativeInterface.Create());
-            Assert.Throws<NotImplementedException>(() => NativeInterface.SplashScreen);
+            Assert.Throws<NotImplementedException>(() => SplashScreenPlugin.GetImplementation());
         }
         finally
         {

@@ -12,13 +12,14 @@ namespace Renrebex.Sdk
 		static ISplashScreenPlugin splashScreen;
 
 		/// <summary>
-		/// Static, so the splash can be driven before any NativeInterface exists.
+		/// Static, so the splash can be driven before any NativeInterface exists; made once, on first
+		/// use.
 		/// </summary>
 		public static ISplashScreenPlugin SplashScreen
 		{
 			get
 			{
-				if (splashScreen == null || splashScreen.GetType() != SplashScreenPlugin.GetImplementation())
+				if (splashScreen == null)
 				{
 					splashScreen = (ISplashScreenPlugin)Activator.CreateInstance(SplashScreenPlugin.GetImplementation());
 				}

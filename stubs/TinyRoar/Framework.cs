@@ -40,7 +40,6 @@ namespace TinyRoar.Framework
     public struct Vector2i
     {
         public int x, y;
-        public Vector2i(int x, int y) { this.x = x; this.y = y; }
     }
 
     public static class Print

@@ -16,14 +16,13 @@ namespace UnityEngine
         public Vector2 velocity;
         public float gravityScale = 1f;
         public float drag;
-        public float mass = 1f;
         public bool isKinematic;
         public bool freezeRotation;
         public RigidbodyConstraints2D constraints;
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            velocity += force * ((mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime) / mass);
+            velocity += force * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime);
         }
 
         internal void Integrate(float dt)
@@ -156,13 +155,11 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public byte[] data;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
-        /// <summary>Keeps the bytes and reads a PNG's size from its header; false for anything else.</summary>
+        /// <summary>Reads a PNG's size from its header; false for anything else.</summary>
         public bool LoadImage(byte[] bytes)
         {
-            data = bytes;
             if (bytes.Length < 24 || bytes[1] != 'P' || bytes[2] != 'N' || bytes[3] != 'G') return false;
             width = bytes[16] << 24 | bytes[17] << 16 | bytes[18] << 8 | bytes[19];
             height = bytes[20] << 24 | bytes[21] << 16 | bytes[22] << 8 | bytes[23];

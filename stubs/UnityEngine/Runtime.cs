@@ -41,7 +41,7 @@ namespace UnityEngine
         {
             get { return platform == RuntimePlatform.LinuxEditor || platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor; }
         }
-        public static string productName = "CakeJump";
+        public static string productName = "Game";
         public static int targetFrameRate = -1;
     }
 
