@@ -2,7 +2,6 @@ using System.Linq;
 using Spine.Unity;
 using TinyRoar.Framework;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using static Harness;
 
