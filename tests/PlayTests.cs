@@ -187,6 +187,10 @@ public class PlayTests
         Assert.Equal(1, Gm.doubleCoinsPowerUpCount);
         Assert.Equal("1", Gm.bonusButtons[2].transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal(1, PlayerPrefs.GetInt(Application.productName + "_PowerUpThree"));
+        Assert.False(Gm.bonusButtons[2].interactable);
+        Click("Canvas/Ingame/DoubleCoinsButton");
+        Assert.Equal(1, Gm.doubleCoinsPowerUpCount);
+        Assert.Equal(1, PlayerPrefs.GetInt(Application.productName + "_PowerUpThree"));
         Click("Canvas/Ingame/RocketButton");
         Assert.False(Gm.bonusButtons[0].interactable);
         Wait(2.6f);

@@ -932,8 +932,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The ids 0/1/2 are rocket/helmet/double coins, matching the order of bonusButtons. A button
-    /// turns off when its count reaches 0, so no count goes below 0.
+    /// The ids 0/1/2 are rocket/helmet/double coins, matching the order of bonusButtons. The counts
+    /// are decremented without a floor, so callers check availability first.
     /// </summary>
     public void DecreasePowerUp(int powerUpId)
     {
@@ -952,7 +952,8 @@ public class GameManager : MonoBehaviour
                 break;
         }
 
-        UpdatePowerUpButtons();
+        // Only the labels are refreshed here. The interactable state is left as it was.
+        UpdatePowerUpButtons(true);
         SaveAvailableRewards();
     }
 
