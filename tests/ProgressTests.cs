@@ -88,14 +88,17 @@ public class ProgressTests
         using var h = new Harness();
         Gm.UnlockEverything();
         Gm.powerUpRewardProbability = 1f;
+        Gm.currentCoins = 5000;
+        int rockets = Gm.rocketPowerUpCount;
         Click("Canvas/Main/GumballButton");
-        for (int i = 0; i < 30; i++)
+        for (int i = 0; i < 300; i++)
         {
             Gm.CurrentGumballCost = 11;
             Buy();
         }
-        // Each power-up is a candidate; the rocket, listed first, is not the only one drawn.
-        Assert.True(Gm.helmetPowerUpCount + Gm.doubleCoinsPowerUpCount >= 23);
+        // The three power-ups weigh the same, so the rocket, listed first, wins about a third of
+        // the draws and not more.
+        Assert.InRange(Gm.rocketPowerUpCount - rockets, 60, 135);
     }
 
     [Fact]
@@ -127,6 +130,13 @@ public class ProgressTests
         Assert.False(Resolve(Toggles + "[11]/Notification").activeSelf);
         Assert.Contains(Engine.FindAll<AudioSource>(), a => a.name.StartsWith("Audio: AngelaHappy0"));
         Assert.Equal(new Color(0.3f, 0.3f, 0.3f).ToString(), Resolve(Toggles + "[6]/Preview").GetComponent<SkeletonGraphic>().color.ToString());
+
+        // Built again, the list updates the new toggles.
+        Gm.characterSelection.Init();
+        Wait(0.1f);
+        Gm.unlockedCharacters[2].availableClothes[0].unlocked = true;
+        Click(Toggles + "[0]");
+        Assert.True(Resolve(Toggles + "[2]").GetComponent<Toggle>().interactable);
     }
 
     [Fact]
@@ -145,6 +155,13 @@ public class ProgressTests
         Assert.True(GameObject.Find("BackgroundPreviews/Background2"));
         Assert.False(GameObject.Find("BackgroundPreviews/Background0"));
         Assert.False(Resolve(BackgroundToggles + "[2]/Notifications").activeSelf);
+
+        // Built again, the list updates the new toggles.
+        MonoSingleton<BackgroundSelection>.Instance.Init();
+        Wait(0.1f);
+        Gm.unlockedBackgrounds[1].unlocked = true;
+        Click(BackgroundToggles + "[0]");
+        Assert.True(Resolve(BackgroundToggles + "[1]").GetComponent<Toggle>().interactable);
     }
 
     [Fact]

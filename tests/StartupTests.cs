@@ -68,6 +68,11 @@ public class StartupTests
         Assert.Contains("device: retrieveIapPrices()", h.Output);
         Assert.True(MonoSingleton<SoundManager>.Instance.AllowMusic);
         Assert.Equal(GameplayStatus.Menu, Events.Instance.GameplayStatus);
+        // A second manager beside the kept one removes itself without counting a launch.
+        Object.Instantiate(Gm.gameObject);
+        Wait(0.1f);
+        Assert.Equal(1, PlayerPrefs.GetInt(Application.productName + "_GameSessionsCounter"));
+        Assert.Single(Engine.FindAll<GameManager>());
         h.Restart();
         Assert.Equal(2, Gm.gameSessionsCounter);
     }

@@ -26,6 +26,7 @@ public class BackgroundSelection : MonoSingleton<BackgroundSelection>
         {
             Destroy(BackgroundContainer.GetChild(i).gameObject);
         }
+        backgroundToggles.Clear();
         
         ReloadList(true);
         isInit = true;

@@ -159,7 +159,7 @@ public class GameManager : MonoBehaviour
 
             if (!highScoreText)
             {
-                highScoreText = GameObject.Find("ScoreText").GetComponent<TextMeshProUGUI>();
+                highScoreText = GameObject.Find("HighScoreText").GetComponent<TextMeshProUGUI>();
             }
 
             _currentScore = value;
@@ -240,6 +240,7 @@ public class GameManager : MonoBehaviour
         else if (instance != this)
         {
             Destroy(this.gameObject);
+            return;
         }
 
         DontDestroyOnLoad(this.gameObject);

@@ -92,7 +92,7 @@ public static class GameUserData
         UserData userData = JsonUtility.FromJson<UserData>(userDataJson);
         if (userData == null)
         {
-            Debug.Log(">>> Data is null NOT Loaded: + userDataJson");
+            Debug.Log(">>> Data is null NOT Loaded: " + userDataJson);
             return;
         }
 

@@ -215,12 +215,13 @@ public class GetRewardContainer : MonoBehaviour
         float randomProbability = RandomGenerator.Instance.NextFloat(0, availableRewardProbabilityThreshold);
         for (int i = 0; i < availableRewards.Count; i++)
         {
-            // Takes the first candidate whose probability exceeds randomProbability; if none do, a
-            // uniform pick follows.
+            // Each candidate's probability is taken off randomProbability in turn, so each wins in
+            // proportion to its probability; the uniform pick below only covers rounding.
             if (randomProbability < rewardList[rewardIndicesInRightCategory[i]].probability)
             {
                 return rewardList[rewardIndicesInRightCategory[i]];
             }
+            randomProbability -= rewardList[rewardIndicesInRightCategory[i]].probability;
         }
         return rewardList[rewardIndicesInRightCategory[RandomGenerator.Instance.Next(0, rewardIndicesInRightCategory.Count)]];
     }

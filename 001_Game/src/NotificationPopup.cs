@@ -116,9 +116,9 @@ public class NotificationPopup : MonoBehaviour
                 if (notificationButtonType.Equals(NotificationButtonType.BackgroundSelectionRightArrow) ||
                     notificationButtonType.Equals(NotificationButtonType.BackgroundSelectionLeftArrow))
                 {
-                    // Background arrows light up for any new background while this button's id is
-                    // not the selected background, whatever the notification's own id.
-                    if (notificationId != BackgroundSelection.selectedBackground)
+                    // Background arrows light up for a new background that isn't the one currently
+                    // selected.
+                    if (notification.notificationId != BackgroundSelection.selectedBackground)
                     {
                         return true;
                     }

@@ -64,7 +64,7 @@ namespace Renrebex.Game
             var fileData = System.IO.File.ReadAllBytes(filePath);
             // Size 2x2 is only a start; LoadImage replaces it with the image's own size.
             var tex = new Texture2D(2, 2);
-            tex.LoadImage(fileData); //..this will auto-resize the texture dimensions.
+            if (!tex.LoadImage(fileData)) return null; //..this will auto-resize the texture dimensions.
             return tex;
         }
     }
