@@ -317,7 +317,7 @@ public class CakePiece : MonoBehaviour
     /// An invincible player spends invincibility and all moving cakes are cleared; otherwise the
     /// player falls and the second-chance screen is shown.
     /// </summary>
-    public void HitPlayer(GameObject collider2D)
+    public void HitPlayer(GameObject playerObject)
     {
         if (!powerUp.Equals(PowerUps.None) || destroying)
         {
@@ -326,7 +326,7 @@ public class CakePiece : MonoBehaviour
 
         DisablePhysics();
         
-        PlayerJump playerJump = collider2D.GetComponent<PlayerJump>();
+        PlayerJump playerJump = playerObject.GetComponent<PlayerJump>();
         if (playerJump.Invincible)
         {
             Debug.Log("Player invincible hit by cake");
@@ -366,12 +366,12 @@ public class CakePiece : MonoBehaviour
                 // Leaving Game status makes every piece store its velocity in Update.
                 Singleton<Events>.Instance.GameplayStatus = GameplayStatus.Menu;
                 playerJump.ShowHitEffect();
-                Rigidbody2D rb2d = collider2D.GetComponent<Rigidbody2D>();
+                Rigidbody2D rb2d = playerObject.GetComponent<Rigidbody2D>();
                 // Frees the player body and makes it a trigger, so it drifts down slowly under
                 // gravity 0.01 and drag 1.
                 rb2d.freezeRotation = false;
                 rb2d.constraints = RigidbodyConstraints2D.None;
-                collider2D.GetComponent<Collider2D>().isTrigger = true;
+                playerObject.GetComponent<Collider2D>().isTrigger = true;
                 rb2d.gravityScale = 0.01f;
                 rb2d.drag = 1;
                 rb2d.velocity = Vector2.zero;
@@ -379,7 +379,7 @@ public class CakePiece : MonoBehaviour
                 rb2d.AddForce((currentDirection.Equals(Direction.right) ? -1 : 1) * Vector2.right * 0.5f * 2, ForceMode2D.Impulse);
                 
                 playerJump.SetMirrored(currentDirection.Equals(Direction.right));
-                collider2D.GetComponent<Animator>().SetTrigger("Hit");
+                playerObject.GetComponent<Animator>().SetTrigger("Hit");
                 // Runs on this piece, so it ends if this GameObject is destroyed or deactivated.
                 StartCoroutine(GameManager.instance.ShowSecondChanceScreen(gameObject, 0.2f));
 
@@ -444,19 +444,19 @@ public class CakePiece : MonoBehaviour
         // is point one to four on y.
         float playerWidth = playerJump.collisionPointTwo.transform.position.x - playerJump.collisionPointOne.transform.position.x;
         float playerHeight = playerJump.collisionPointFour.transform.position.y - playerJump.collisionPointOne.transform.position.y;
-        bool isPlayerHigher = transform.position.y > player.position.y;
+        bool isPieceHigher = transform.position.y > player.position.y;
         float distX = Mathf.Abs(transform.position.x - player.position.x);
         float distY = Mathf.Abs(transform.position.y - player.position.y);
         // With this piece above the player it overlaps within the player height plus half the
         // piece height, otherwise within half the piece height minus 0.1; e.g. heights 1 and 2
         // give 2.5 above and 0.4 below.
-        bool overlaping = ((distX <= (width / 2f) + (playerWidth / 2f)) && ((!isPlayerHigher && distY <= (height / 2f) - 0.1f) || (isPlayerHigher && distY <= playerHeight + (height / 2f))));
+        bool overlapping = ((distX <= (width / 2f) + (playerWidth / 2f)) && ((!isPieceHigher && distY <= (height / 2f) - 0.1f) || (isPieceHigher && distY <= playerHeight + (height / 2f))));
 
-        if (powerUp != PowerUps.None && overlaping)
+        if (powerUp != PowerUps.None && overlapping)
         {
             Debug.Log("overlapping powerup");
         }
-        return overlaping;
+        return overlapping;
     }
 
     void OnDrawGizmos() 

@@ -432,14 +432,14 @@ public class CakePiecesSpawner : MonoBehaviour
                 forceSpawnSpecialObject = false;
                 spawnSpecialObject = false;
 
-                float randomHeight = 1.5f;
+                float powerUpHeight = 1.5f;
 
                 // Expects the player to have landed on a piece already; the power-up is placed 1.5
                 // units above that piece's top.
                 Transform lastCakeJumpedOn = PlayerJump.lastCakePieceJumpedOn.transform.Find("Cake");
 
                 Vector3 newPos = PlayerJump.lastCakePieceJumpedOn.transform.position + new Vector3(0f, (lastCakeJumpedOn) ?
-                                        lastCakeJumpedOn.GetComponent<SpriteRenderer>().bounds.size.y / 2 + randomHeight : PlayerJump.lastCakePieceJumpedOn.GetComponent<SpriteRenderer>().bounds.size.y / 2 + ((GetCakeHeight(poolCakePiecesList[0]) / 2) + spaceBetweenCakePieces) + randomHeight, 0f);
+                                        lastCakeJumpedOn.GetComponent<SpriteRenderer>().bounds.size.y / 2 + powerUpHeight : PlayerJump.lastCakePieceJumpedOn.GetComponent<SpriteRenderer>().bounds.size.y / 2 + ((GetCakeHeight(poolCakePiecesList[0]) / 2) + spaceBetweenCakePieces) + powerUpHeight, 0f);
 
                 GameObject randomCakeObj = poolCakePiecesList[Random.Range(0, poolCakePiecesList.Count)];
 

@@ -59,11 +59,11 @@ public class CameraFollowPlayer : MonoBehaviour {
             return;
         }
 
-        Vector3 temp = playerObj.transform.position;
+        Vector3 targetPosition = playerObj.transform.position;
 
         if (PlayerJump.superJumping)
         {
-            temp.y = temp.y + yPosAdjust;
+            targetPosition.y = targetPosition.y + yPosAdjust;
 
             speed = RocketSpeed;
         }
@@ -73,23 +73,23 @@ public class CameraFollowPlayer : MonoBehaviour {
             // a jump.
             if (PlayerJump.lastCakePieceJumpedOn)
             {
-                temp.y = PlayerJump.lastCakePieceJumpedOn.transform.position.y + yPosAdjust;
+                targetPosition.y = PlayerJump.lastCakePieceJumpedOn.transform.position.y + yPosAdjust;
                 speed = 1.5f;
             }
             else
             {
-                temp.y = temp.y + yPosAdjust;
+                targetPosition.y = targetPosition.y + yPosAdjust;
 
                 speed = 1.5f;
             }
         }
 
-        temp.z = transform.position.z;
-        temp.x = 0;
+        targetPosition.z = transform.position.z;
+        targetPosition.x = 0;
 
         // MoveTowards caps each step at speed × deltaTime, which gives a constant speed with no
         // overshoot.
-        transform.position = Vector3.MoveTowards(transform.position, temp, Time.deltaTime * speed);
+        transform.position = Vector3.MoveTowards(transform.position, targetPosition, Time.deltaTime * speed);
     }
 
     void SetFieldOfView()

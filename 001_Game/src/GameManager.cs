@@ -566,13 +566,13 @@ public class GameManager : MonoBehaviour
         {
             if (i == characterId && unlockedCharacters[i].unlocked)
             {
-                string customersString = string.Empty;
+                string clothesString = string.Empty;
                 for (int j = 0; j < unlockedCharacters[i].availableClothes.Count; j++)
                 {
-                    customersString = customersString + (unlockedCharacters[i].availableClothes[j].unlocked ? "1" : "0") + ",";
+                    clothesString = clothesString + (unlockedCharacters[i].availableClothes[j].unlocked ? "1" : "0") + ",";
                 }
-                customersString.Trim(new char[] { ',' });
-                PlayerPrefs.SetString(Application.productName + "_" + unlockedCharacters[i].name + "_Clothes", customersString);
+                clothesString.Trim(new char[] { ',' });
+                PlayerPrefs.SetString(Application.productName + "_" + unlockedCharacters[i].name + "_Clothes", clothesString);
             }
 
         }
@@ -587,13 +587,13 @@ public class GameManager : MonoBehaviour
         {
             if (i == characterId && unlockedCharacters[i].unlocked)
             {
-                string customersString = string.Empty;
+                string clothesString = string.Empty;
                 for (int j = 0; j < unlockedCharacters[i].availableClothes.Count; j++)
                 {
-                    customersString = customersString + (unlockedCharacters[i].availableClothes[j].unlocked ? "1" : "0") + ",";
+                    clothesString = clothesString + (unlockedCharacters[i].availableClothes[j].unlocked ? "1" : "0") + ",";
                 }
-                customersString.Trim(new char[] { ',' });
-                return customersString;
+                clothesString.Trim(new char[] { ',' });
+                return clothesString;
             }
         }
 
@@ -664,14 +664,14 @@ public class GameManager : MonoBehaviour
         if (!usePlayerPrefs)
             return;
 
-        string customersString = string.Empty;
+        string backgroundsString = string.Empty;
         for (int i = 0; i < unlockedBackgrounds.Count; i++)
         {
-            customersString = customersString + (unlockedBackgrounds[i].unlocked == true ? "1" : "0") + ",";
+            backgroundsString = backgroundsString + (unlockedBackgrounds[i].unlocked == true ? "1" : "0") + ",";
         }
-        customersString.Trim(new char[] { ',' });
+        backgroundsString.Trim(new char[] { ',' });
 
-        PlayerPrefs.SetString(Application.productName + "_Backgrounds", customersString);
+        PlayerPrefs.SetString(Application.productName + "_Backgrounds", backgroundsString);
     }
 
     void GetSelectedBackground()

@@ -10,10 +10,10 @@ public class PlayFallingSound : MonoBehaviour
         
         if (TinyRoar.Framework.MonoSingleton<TinyRoar.Framework.SoundManager>.Instance.AllowSoundeffect)
         {
-            var GO_ThisAudioSource = GetComponent<AudioSource>();
+            var audioSource = GetComponent<AudioSource>();
             // Only the clip is swapped to the selected character's falling sound. With effects
             // muted, the previous clip stays.
-            GO_ThisAudioSource.clip = TinyRoar.Framework.MonoSingleton<TinyRoar.Framework.SoundManager>.Instance.GetAudioClip(GameManager.instance.GetCharacterName(GameManager.instance.selectedCharacter) + "Falling");
+            audioSource.clip = TinyRoar.Framework.MonoSingleton<TinyRoar.Framework.SoundManager>.Instance.GetAudioClip(GameManager.instance.GetCharacterName(GameManager.instance.selectedCharacter) + "Falling");
         }
     }
 }

@@ -97,7 +97,7 @@ namespace Renrebex.Game
             // index, and a repeated id throws on Add, leaving later entries unprocessed.
             string[] iaps = iapPrices.Split(';');
 
-            System.Collections.Generic.Dictionary<string, string> iapDictionaty = new System.Collections.Generic.Dictionary<string, string>();
+            System.Collections.Generic.Dictionary<string, string> iapDictionary = new System.Collections.Generic.Dictionary<string, string>();
 
             for (int i = 0; i < iaps.Length; i++)
             {
@@ -105,7 +105,7 @@ namespace Renrebex.Game
                 string key = iapPriceSplit[0];
                 string value = iapPriceSplit[1];
 
-                iapDictionaty.Add(key, value);
+                iapDictionary.Add(key, value);
 
                 // The remove-ads buttons are set on every entry, so only the last entry decides
                 // their final state. They show only when that entry is the remove-ads id with a
