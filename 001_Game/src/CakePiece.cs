@@ -69,7 +69,6 @@ public class CakePiece : MonoBehaviour
         // Normal pieces stop at x = 0; power-ups, or fly-over mode, target x = ±5 instead, e.g. a
         // Direction.left piece moves toward +x and aims at 5.
         destPos = ((GameManager.instance.stackPiecesWillFlyOver) || (powerUp != PowerUps.None)) ? new Vector3(currentDirection.Equals(Direction.left) ? 5 : -5, 0, 0) : Vector3.zero;
-        destPos.y = transform.position.y;
         destPos = new Vector3(destPos.x, transform.position.y, 0);
         
         startTime = Time.time;

@@ -57,11 +57,6 @@ public class CakePiecesSpawner : MonoBehaviour
     public float timeoutBetweenPowerups = 5f;
     private bool _spawn = false;
 
-    public CakePiecesSpawner()
-    {
-
-    }
-
     /// <summary>
     /// Setting this true starts the spawn coroutine only if one is not already running, so repeated
     /// sets do not stack loops.
@@ -384,9 +379,7 @@ public class CakePiecesSpawner : MonoBehaviour
                             continue;
                         }
 
-                        GameObject obj = cakesSpawned[i];
-
-                        Destroy(obj);
+                        Destroy(cakesSpawned[i]);
 
                         cakesSpawned.RemoveAt(i);
                     }
@@ -504,10 +497,8 @@ public class CakePiecesSpawner : MonoBehaviour
 
                 lastSpawnedCakePieceObj = poolCakePiecesList[0];
 
-                int sorting = activated;
-
                 // Increasing sort order draws each new cake over the earlier ones.
-                poolCakePiecesList[0].transform.Find("Cake").GetComponent<SpriteRenderer>().sortingOrder = sorting;
+                poolCakePiecesList[0].transform.Find("Cake").GetComponent<SpriteRenderer>().sortingOrder = activated;
 
                 int before = GameManager.instance.currentDifficulty;
 
@@ -616,9 +607,7 @@ public class CakePiecesSpawner : MonoBehaviour
 
             CakePiece currentCakePiece = poolCakePiecesList[0].GetComponent<CakePiece>();
 
-            int sorting = activated;
-
-            poolCakePiecesList[0].transform.Find("Cake").GetComponent<SpriteRenderer>().sortingOrder = sorting;
+            poolCakePiecesList[0].transform.Find("Cake").GetComponent<SpriteRenderer>().sortingOrder = activated;
 
             currentCakePiece.speed = cakeSpeedDuringsuperJump;
             currentCakePiece.useMultiplierSpeed = false;

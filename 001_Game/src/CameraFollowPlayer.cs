@@ -110,7 +110,7 @@ public class CameraFollowPlayer : MonoBehaviour {
     {
         if (Mathf.Approximately(camera.fieldOfView, targetFieldOfView)) return;
 
-        camera.fieldOfView = Mathf.MoveTowards(camera.fieldOfView, targetFieldOfView, zoomSpeed * Time.deltaTime * 1);
+        camera.fieldOfView = Mathf.MoveTowards(camera.fieldOfView, targetFieldOfView, zoomSpeed * Time.deltaTime);
     }
 
     public void ZoomIn(bool state)

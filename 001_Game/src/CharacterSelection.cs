@@ -19,8 +19,6 @@ public class CharacterSelection : MonoBehaviour
 
     private List<CharacterToggle> characterToggles = new List<CharacterToggle>();
 
-    public CharacterSelection() { }
-
     /// <summary>
     /// Clears the existing children before building the list again. Destroy is deferred until the
     /// end of the frame.

@@ -7,11 +7,6 @@ public class DoubleCoinsLayer : MonoBehaviour
     [SerializeField] private Text coinsText;
     public Image hearthImage;
 
-    public DoubleCoinsLayer()
-    {
-
-    }
-
     private void OnEnable()
     {
         if(GameManager.instance == null)

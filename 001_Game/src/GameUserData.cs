@@ -81,8 +81,7 @@ public static class GameUserData
     public static string CreateUserDataJson()
     {
         UserData userData = new UserData();
-        string jsonString = JsonUtility.ToJson(userData);
-        return jsonString;
+        return JsonUtility.ToJson(userData);
     }
 
     public static void SetUserDataFromJson(string userDataJson)

@@ -87,7 +87,7 @@ public class PlayerJump : MonoBehaviour
                 // on top. With height 0.5, spacing 0.1 and 10 stacks, the target is 0.6 * 16 = 9.6
                 // units above the current y. Only the first prefab's height is used, so every
                 // piece is assumed to be that tall.
-                _superJumpHeightDestPos = transform.position.y + (cakeSpawner.GetCakeHeight(cakeSpawner.cakePiecesPrefabsObj[0]) * 1 + cakeSpawner.spaceBetweenCakePieces) * (SuperJumpStacksNumber + 6);
+                _superJumpHeightDestPos = transform.position.y + (cakeSpawner.GetCakeHeight(cakeSpawner.cakePiecesPrefabsObj[0]) + cakeSpawner.spaceBetweenCakePieces) * (SuperJumpStacksNumber + 6);
                 if (_animator)
                 {
                     _animator.SetTrigger("Jump");
@@ -341,10 +341,6 @@ public class PlayerJump : MonoBehaviour
                     {
                         _rigidbody2D.gravityScale = 0;
                         _rigidbody2D.velocity = Vector2.zero;
-                        Vector2 velocity = _rigidbody2D.velocity;
-                        velocity.x = 0;
-                        velocity.y = 0;
-                        _rigidbody2D.velocity = velocity;
                         
                         Vector3 position = transform.position;
                         // Landing always re-centres the character on x = 0.
